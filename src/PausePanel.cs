@@ -1,0 +1,6 @@
+/// <summary>
+/// 暂停界面类
+/// </summary>
+public class PausePanel : BasePanel
+{
+}
