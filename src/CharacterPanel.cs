@@ -413,6 +413,7 @@ public class CharacterPanel : BasePanel
 
         //解锁
         characterItems[randIndex].UnLockItem();
+        ChangeUIState();
 
 
         yield return new WaitForSeconds(0.3f);
@@ -497,6 +498,7 @@ public class CharacterPanel : BasePanel
     //成功解锁一辆新的汽车
     public void UnlockCarSuccess()
     {
+        ChangeUIState();
         //解锁时的音效、特效
         SoundManager.Instance.PlaySoundByType(GameSoundType.PurchaseOk);
         gachaRewardParticle.gameObject.SetActive(true);

@@ -31,6 +31,8 @@ public class LoadingPanel : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
 
         async = SceneManager.LoadSceneAsync("game");// 异步加载场景
+        // Activation is held back from the start, so the scene opens only once the bar is full.
+        async.allowSceneActivation = false;
 
         // The first stretch of the bar is throttled to about 0.08 s per percent, so the bar fills
         // slowly to 60% even when loading is quick.
@@ -60,11 +62,6 @@ public class LoadingPanel : MonoBehaviour
             }
             yield return null;
         }
-        // This is set only after loading has already reached 0.9, and activation was not held back
-        // before that, so the scene may switch before the bar fills.
-        async.allowSceneActivation = false;
-
-
         while (async.progress < 0.9f)
         {
             //游戏进度*100
