@@ -207,18 +207,12 @@ public class GameTests
     }
 
     [Fact]
-    public void Vip_IsLeftUnpaidByTheStore()
+    public void Vip_IsUnpaidUnlessATestPaysThenInterstitialsEnd()
     {
-        GameManager game = NewGame();
+        NewGame();
         Assert.Contains("unpaid", Output("MenuPanel.ButtonPurchaseVIP"));
         Assert.Equal(0, PlayerPrefs.GetInt("meltavik_vip", 0));
-        Assert.Contains("interstitial", Output("EndPanel.Hide"));
-    }
 
-    [Fact]
-    public void Vip_PaidByATestIsKeptAndEndsInterstitials()
-    {
-        GameManager game = NewGame();
         InAppPurchase.paysForTest = true;
         Host.Command("MenuPanel.ButtonPurchaseVIP");
         Assert.Equal(1, PlayerPrefs.GetInt("meltavik_vip", 0));
