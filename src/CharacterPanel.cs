@@ -200,8 +200,8 @@ public class CharacterPanel : BasePanel
 
 
         //页面数
-        int listNum = playerPrefabs0.Count / 6 + 1;
-        int adsListNum = adsSellPrefabs.Count / 6 + 1;
+        int listNum = (playerPrefabs0.Count + 5) / 6;
+        int adsListNum = (adsSellPrefabs.Count + 5) / 6;
 
         randGetNum = listNum;
         //总页面
@@ -366,18 +366,18 @@ public class CharacterPanel : BasePanel
         isRandChar = true;
         //随机次数
         int randStep = 15;
-        // Number of items the draw can land on. It counts from the start of the selected page
-        // across all items, coin and ad alike, and the result is held at 6.
+        // Number of items the draw can land on: the coin cars from the start of the selected page,
+        // held at 6.
         int randMax = 6;
         int randIndex = 0;
         //需要创建的物品数
-        if (characterItems.Count - indexSelect * 6 > 6)
+        if (playerPrefabs.FindAll(c => !c.IsAdsSell).Count - indexSelect * 6 > 6)
         {
             randMax = 6;
         }
         else
         {
-            randMax = characterItems.Count - indexSelect * 6;
+            randMax = playerPrefabs.FindAll(c => !c.IsAdsSell).Count - indexSelect * 6;
         }
         while (randStep > 0)
         {

@@ -192,7 +192,7 @@ public class GamePanel : BasePanel
         //开始缩放过程
         centerEmojiAnchor.GetComponent<TweenScale>().ResetToBeginning();
         //显示位置修正
-        if (Mathf.Abs(GameManager.Instance.mPlayer.transform.localRotation.y) < 100)
+        if (Mathf.Abs(GameManager.Instance.mPlayer.transform.localRotation.eulerAngles.y) < 100)
         {
             //y旋转角度为90度时的调转
             centerEmojiAnchor.transform.localPosition = new Vector3(100.0f, 20, 0);

@@ -63,6 +63,23 @@ namespace UnityEngine
         public float y;
         public float z;
         public float w;
+
+        // Degrees from 0 to 360, turned about z, then x, then y
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                double x1 = Math.Asin(Math.Clamp(2 * (w * x - y * z), -1f, 1f));
+                double y1 = Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
+                double z1 = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
+                return new Vector3(Degrees(x1), Degrees(y1), Degrees(z1));
+            }
+        }
+
+        private static float Degrees(double radians)
+        {
+            return (float)((radians * 180 / Math.PI + 360) % 360);
+        }
     }
 
     public static class Mathf

@@ -124,6 +124,13 @@ public class GameTests
         Assert.Equal(string.Empty, game.gamePanel.topEmojiLabel.text);
         Assert.Contains("NewPassenger", Output("wait 1.5"));
         Assert.NotEqual(string.Empty, game.gamePanel.topEmojiLabel.text);
+        Assert.Equal(100, game.gamePanel.centerEmojiAnchor.transform.localPosition.x);
+
+        // The car turned the other way: the prompt takes the other side
+        game.mPlayer.transform.localRotation = new Quaternion { y = -0.7071068f, w = 0.7071068f };
+        Host.Command("Level.PassengerGetOn");
+        Host.Command("Level.PassengerGetOff");
+        Assert.Equal(-100, game.gamePanel.centerEmojiAnchor.transform.localPosition.x);
     }
 
     [Fact]
@@ -227,16 +234,16 @@ public class GameTests
         CharacterPanel garage = game.characterPanel;
         Host.Command("MenuPanel.ButtonCharacter");
         Assert.False(game.menuPanel.gameObject.activeSelf);
-        Assert.Equal(new[] { true, false, false }, garage.scrollDots.Select(d => d.dotTag.activeSelf));
+        Assert.Equal(new[] { true, false }, garage.scrollDots.Select(d => d.dotTag.activeSelf));
         Assert.Equal("1/8", garage.unLockNumLabel.text);
         Assert.Equal("500", garage.coinCostLabel.text);
         Assert.Equal("car0", garage.selectCarMesh.GetComponent<MeshFilter>().mesh.name);
         Assert.Equal(CameraManager.instance.carportView.position.z, CameraManager.instance.transform.position.z);
 
+        // Six coin cars fill one page; the ad cars are on the next
         Host.Command("swipe left");
-        Host.Command("swipe left");
-        Assert.Equal(new[] { false, false, true }, garage.scrollDots.Select(d => d.dotTag.activeSelf));
-        Assert.Equal(-1800, garage.characterAnchor.localPosition.x);
+        Assert.Equal(new[] { false, true }, garage.scrollDots.Select(d => d.dotTag.activeSelf));
+        Assert.Equal(-900, garage.characterAnchor.localPosition.x);
         Assert.False(garage.bottomButtonAnchor.activeSelf);
 
         Host.Command("CharacterPanel.ButtonColse");
@@ -247,7 +254,19 @@ public class GameTests
     [Fact]
     public void Garage_PriceStepsUpWithEachDrawAndIsFlatOnLaterPages()
     {
-        GameManager game = NewGame(() => GameManager.GachaIndex = 3);
+        GameManager game = NewGame(() =>
+        {
+            GameManager.GachaIndex = 3;
+            PlayerPrefs.SetInt("Coin", 6000);
+        });
+        // A seventh coin car makes a second coin page, with five ad cars after it
+        for (int i = 8; i < 12; i++)
+        {
+            Character car = new GameObject("car" + i).AddComponent<Character>();
+            car.id = car.name;
+            car.IsAdsSell = i > 8;
+            game.characterPanel.playerPrefabs.Add(car);
+        }
         Host.Command("MenuPanel.ButtonCharacter");
         Assert.Equal("1200", game.characterPanel.coinCostLabel.text);
         GameManager.GachaIndex = 9;
@@ -255,6 +274,17 @@ public class GameTests
         Assert.Equal("2000", game.characterPanel.coinCostLabel.text);
         Host.Command("swipe right");
         Assert.Equal("1200", game.characterPanel.coinCostLabel.text);
+
+        // Draws on the short second page land only on its one coin car
+        Host.Command("swipe left");
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Command("CharacterPanel.ButtonRandomCar");
+            Host.Run(3);
+        }
+        Assert.Equal(0, GameManager.Coin);
+        Assert.True(DataManager.Instance.IsUnlock("car8"));
+        Assert.Equal("2/12", game.characterPanel.unLockNumLabel.text);
     }
 
     [Fact]
@@ -279,7 +309,6 @@ public class GameTests
     {
         GameManager game = NewGame();
         Host.Command("MenuPanel.ButtonCharacter");
-        Host.Command("swipe left");
         Host.Command("swipe left");
         Assert.Contains("video", Output("car6.OnClick"));
         Assert.True(DataManager.Instance.IsUnlock("car6"));
