@@ -10,25 +10,21 @@ public class MenuPanel : BasePanel
     public UILabel levelLabel; //当前等级
 
     /// <summary>
-    /// Not read anywhere in this class.
-    /// </summary>
-    private static System.Action qu;
-    /// <summary>
     /// Static, so the daily gift check runs once per app session even though Start runs again when
     /// the menu is rebuilt.
     /// </summary>
-    private static bool CheckDailyGift = false;
+    private static bool isDailyGiftChecked = false;
 
     //进游戏Awake前
     private void Start()
     { 
         levelLabel.text = GameManager.PlayerLevel + string.Empty;
 
-        if (GameManager.Instance.CheckDailyGift() && !CheckDailyGift)
+        if (GameManager.Instance.CheckDailyGift() && !isDailyGiftChecked)
         {
             // Delayed 0.15 s so the menu is shown before the daily panel opens over it.
             StartCoroutine(DelayActoin(0.15f, () => GameManager.Instance.dailyLoginPanel.Show(false)));
-            CheckDailyGift = true;
+            isDailyGiftChecked = true;
         }
     }
 
