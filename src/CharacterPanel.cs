@@ -48,7 +48,8 @@ public class CharacterPanel : BasePanel
     //车辆prefab
     public List<Character> playerPrefabs;
     /// <summary>
-    ///特性gachaRewardParticle
+    /// Set while a random unlock is spinning; closing, swiping and another draw are ignored until
+    /// it clears.
     /// </summary>
     private bool isRandChar = false;
     /// <summary>
@@ -180,11 +181,11 @@ public class CharacterPanel : BasePanel
         scrollDots = new List<ScrollDot>();
 
 
-        List<Character> playerPrefabs0 = new List<Character>();
+        List<Character> coinSellPrefabs = new List<Character>();
         List<Character> adsSellPrefabs = new List<Character>();
 
         //清空
-        playerPrefabs0.Clear();
+        coinSellPrefabs.Clear();
         adsSellPrefabs.Clear();
         for (int i = 0; i < playerPrefabs.Count; i++)
         {
@@ -194,13 +195,13 @@ public class CharacterPanel : BasePanel
             }
             else
             {
-                playerPrefabs0.Add(playerPrefabs[i]);
+                coinSellPrefabs.Add(playerPrefabs[i]);
             }
         }
 
 
         //页面数
-        int listNum = (playerPrefabs0.Count + 5) / 6;
+        int listNum = (coinSellPrefabs.Count + 5) / 6;
         int adsListNum = (adsSellPrefabs.Count + 5) / 6;
 
         randGetNum = listNum;
@@ -234,25 +235,25 @@ public class CharacterPanel : BasePanel
 
 
             //需要创建的角色数
-            if (playerPrefabs0.Count > 6 * (i + 1))
+            if (coinSellPrefabs.Count > 6 * (i + 1))
             {
                 panelIndex = 6 * (i + 1);
 
             }
             else
             {
-                panelIndex = playerPrefabs0.Count;
+                panelIndex = coinSellPrefabs.Count;
             }
 
             for (int j = 6 * i; j < panelIndex; j++)
             {
                 UICharacterItem item = Instantiate<UICharacterItem>(characterItem);
-                item.name = playerPrefabs0[j].id;
+                item.name = coinSellPrefabs[j].id;
                 item.transform.parent = oitem.transform;
                 item.transform.localScale = Vector3.one;
                 item.lockIcon.SetActive(true);
                 item.lockAds.SetActive(false);
-                item.InitItem(playerPrefabs0[j]);
+                item.InitItem(coinSellPrefabs[j]);
                 // The first three cars on a page take the top row at y = 115; the rest take the
                 // bottom row. The x value is (j % 3 - 1) * 235, which gives -235, 0 and 235.
                 if (j < 6 * i + 3)
@@ -270,11 +271,11 @@ public class CharacterPanel : BasePanel
             points.Add(new Vector3(-1 * i * charGap, 0.0f, 0.0f));
 
             //点
-            ScrollDot item1 = Instantiate<ScrollDot>(dotItem);
-            item1.transform.parent = dotAnchor.transform;
-            item1.transform.localPosition = new Vector3(moveX + i * 40, 0.0f, 0.0f);
-            item1.transform.localScale = Vector3.one;
-            scrollDots.Add(item1);
+            ScrollDot dot = Instantiate<ScrollDot>(dotItem);
+            dot.transform.parent = dotAnchor.transform;
+            dot.transform.localPosition = new Vector3(moveX + i * 40, 0.0f, 0.0f);
+            dot.transform.localScale = Vector3.one;
+            scrollDots.Add(dot);
         }
 
 
@@ -322,11 +323,11 @@ public class CharacterPanel : BasePanel
             points.Add(new Vector3(-1 * (i + listNum) * charGap, 0.0f, 0.0f));
 
             //点
-            ScrollDot item1 = Instantiate<ScrollDot>(dotItem);
-            item1.transform.parent = dotAnchor.transform;
-            item1.transform.localPosition = new Vector3(moveX + (i + listNum) * 40, 0.0f, 0.0f);
-            item1.transform.localScale = Vector3.one;
-            scrollDots.Add(item1);
+            ScrollDot dot = Instantiate<ScrollDot>(dotItem);
+            dot.transform.parent = dotAnchor.transform;
+            dot.transform.localPosition = new Vector3(moveX + (i + listNum) * 40, 0.0f, 0.0f);
+            dot.transform.localScale = Vector3.one;
+            scrollDots.Add(dot);
         }
 
         // Starts the strip on the first page.
