@@ -104,7 +104,7 @@ public class GamePanel : BasePanel
     {
         passengerNumGet++;
         //绿色条上升
-        levelProgressGet.value = ((float)passengerNumGet / (float)passengerAllNum);
+        levelProgressGet.value = (float)passengerNumGet / passengerAllNum;
         string[] content = { "Going to the ", "Get me to the " };
         string emoji = "Home";//提示的内容 送回家
         // Indexed by the drop-off count, because the passenger just picked up is the next one to
@@ -156,7 +156,7 @@ public class GamePanel : BasePanel
     {
         passengerNumOff++;
         //白色条上升
-        levelProgressOff.value = ((float)passengerNumOff / (float)passengerAllNum);
+        levelProgressOff.value = (float)passengerNumOff / passengerAllNum;
 
         //奖励金币随机数
         int addCoin = 30 + UnityEngine.Random.Range(0, 10) + (GameManager.PlayerLevel / 10) * 10;
