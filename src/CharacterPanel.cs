@@ -517,7 +517,7 @@ public class CharacterPanel : BasePanel
     /**
      * 延迟执行的方法
      */
-    public IEnumerator DelayActoin(float dtime, Action callback)
+    public IEnumerator DelayAction(float dtime, Action callback)
     {
         yield return new WaitForSeconds(dtime);
         callback();

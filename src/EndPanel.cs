@@ -163,13 +163,13 @@ public class EndPanel : BasePanel
         GameManager.Instance.UpdateCoin(GameManager.Instance.mCoin);
         SDKManager.Instance.UmengGameEvent("GetDoubleReward");
         // The delay leaves the coin feedback on screen before the level restarts.
-        StartCoroutine(DelayActoin(0.8f, () => RestartGame()));
+        StartCoroutine(DelayAction(0.8f, () => RestartGame()));
     }
 
     /**
      * 延迟执行
      * */
-    public IEnumerator DelayActoin(float dtime, System.Action callback)
+    public IEnumerator DelayAction(float dtime, System.Action callback)
     {
         yield return new WaitForSeconds(dtime);
         callback();

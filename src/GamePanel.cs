@@ -170,7 +170,7 @@ public class GamePanel : BasePanel
         //显示下一个乘客的信息
         if (passengerNumOff < GameManager.Instance.mLevel.passengerNum)
         {
-            StartCoroutine(DelayActoin(2.5f, () =>
+            StartCoroutine(DelayAction(2.5f, () =>
             {
                 SoundManager.Instance.PlaySoundByType(GameSoundType.NewPassenger);//上车时的音效
                 ShowTopEmoji(getMsg[UnityEngine.Random.Range(0, getMsg.Length)]);//提示下一个乘客
@@ -246,7 +246,7 @@ public class GamePanel : BasePanel
     /**
      * 延迟执行
      * */
-    public IEnumerator DelayActoin(float dtime, System.Action callback)
+    public IEnumerator DelayAction(float dtime, System.Action callback)
     {
         yield return new WaitForSeconds(dtime);
         callback();

@@ -40,7 +40,7 @@ public class GiftPackagePanel : MonoBehaviour
     /**
      * 延迟执行
      * */
-    public IEnumerator DelayActoin(float dtime, System.Action callback)
+    public IEnumerator DelayAction(float dtime, System.Action callback)
     {
         yield return new WaitForSeconds(dtime);
         callback();

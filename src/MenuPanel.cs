@@ -23,7 +23,7 @@ public class MenuPanel : BasePanel
         if (GameManager.Instance.CheckDailyGift() && !isDailyGiftChecked)
         {
             // Delayed 0.15 s so the menu is shown before the daily panel opens over it.
-            StartCoroutine(DelayActoin(0.15f, () => GameManager.Instance.dailyLoginPanel.Show(false)));
+            StartCoroutine(DelayAction(0.15f, () => GameManager.Instance.dailyLoginPanel.Show(false)));
             isDailyGiftChecked = true;
         }
     }
@@ -125,7 +125,7 @@ public class MenuPanel : BasePanel
     /**
      * 延迟执行
      * */
-    public IEnumerator DelayActoin(float dtime, System.Action callback)
+    public IEnumerator DelayAction(float dtime, System.Action callback)
     {
         yield return new WaitForSeconds(dtime);
         callback();
